@@ -27,12 +27,12 @@ namespace MulticastTV
                 int chan = (int)drv[1];
                 string chan_name = drv[2].ToString();
                 string chan_port = drv[4].ToString().Split(',')[0];
-                // Channel 5 "News" gives "#EXTINF:0,5 - News" here; otherwise the number goes in
-                // the duration field, as "#EXTINF:5,News".
+                // Channel 5 "News" gives "#EXTINF:5,News" here, the number in the duration field;
+                // otherwise the number goes in the title, as "#EXTINF:0,5 - News".
                 if (chan_to_len_field)
-                    sw.WriteLine("#EXTINF:0,"+chan+" - "+chan_name);
-                else
                     sw.WriteLine("#EXTINF:"+chan+","+chan_name);
+                else
+                    sw.WriteLine("#EXTINF:0,"+chan+" - "+chan_name);
                 if (ip_prefix)
                     sw.WriteLine(IpPrefix + chan_udp);
                 else

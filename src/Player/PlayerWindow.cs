@@ -98,9 +98,9 @@ namespace Player
         /// </summary>
         private void eventHandler()
         {
-            IntPtr p1, p2;
+            IntPtr p1 = IntPtr.Zero, p2 = IntPtr.Zero;
             int hr = 0;
-            EventCode ec;
+            EventCode ec = 0;
 
             do
             {
