@@ -49,15 +49,33 @@ namespace MctvPlaylistEditor
             DataTable channels = excel ? import.FromExcell(blueprint, true) : import.fromCsv(blueprint);
             if (channels == null)
                 return false;
-            foreach (DataRow row in channels.Rows)
+            addChannels(delegate (DataTable menu)
             {
-                foreach (string stream in (string[])row["Ip"])
+                foreach (DataRow row in channels.Rows)
                 {
-                    string[] audioAndIp = stream.Split(new char[] { '+' }, 2);
-                    ChannelTable.menu.Tables["Menu"].Rows.Add(audioAndIp[1], row["Channel"], row["Name"], row["Group"], audioAndIp[0], row["Locked"]);
+                    foreach (string stream in (string[])row["Ip"])
+                    {
+                        string[] audioAndIp = stream.Split(new char[] { '+' }, 2);
+                        menu.Rows.Add(audioAndIp[1], row["Channel"], row["Name"], row["Group"], audioAndIp[0], row["Locked"]);
+                    }
                 }
-            }
+            });
             return true;
+        }
+
+        /// <summary>
+        /// Adds rows to the Menu table. Mono's grid takes the first row added to an empty table
+        /// for a row that the user has started, so the grid is unbound meanwhile.
+        /// </summary>
+        private void addChannels(Action<DataTable> add)
+        {
+            DataTable menu = ChannelTable.menu.Tables["Menu"];
+            bool empty = menu.DefaultView.Count == 0;
+            if (empty)
+                channelGridView.DataSource = null;
+            add(menu);
+            if (empty)
+                channelGridView.DataSource = menu;
         }
 
         private string askFile(FileDialog dialog, string filter)
@@ -239,10 +257,12 @@ namespace MctvPlaylistEditor
             statusLabel.Text = result.IpPort + " " + result.Name;
             if (result.DataReceived)
             {
-                DataTable menu = ChannelTable.menu.Tables["Menu"];
-                object lastChan = menu.Compute("Max(Chan)", "");
-                int chan = lastChan == DBNull.Value ? 1 : (int)lastChan + 1;
-                menu.Rows.Add(result.IpPort, chan, result.Name, "", result.FirstAudLang, "");
+                addChannels(delegate (DataTable menu)
+                {
+                    object lastChan = menu.Compute("Max(Chan)", "");
+                    int chan = lastChan == DBNull.Value ? 1 : (int)lastChan + 1;
+                    menu.Rows.Add(result.IpPort, chan, result.Name, "", result.FirstAudLang, "");
+                });
             }
         }
 

@@ -34,13 +34,13 @@ namespace MctvPlaylistEditor.Tests
         public void TheGridShowsTheRowsOfTheMenuTable()
         {
             DataTable menu = EmptyMenu();
-            menu.Rows.Add("239.1.1.1:1234", 1, "News", "", "eng", "");
             using (Form1 form = new Form1())
             {
                 form.Show();
                 DataGridView grid = form.Controls.OfType<DataGridView>().Single();
-                menu.Rows.Add("239.1.1.2:1234", 2, "Sport", "", "eng", "");
-                Assert.Equal(new object[] { "News", "Sport" }, grid.Rows.Cast<DataGridViewRow>().Where(row => !row.IsNewRow).Select(row => row.Cells["Name"].Value));
+                form.importChannels(Data("channels.csv"), false);
+                menu.Rows.Add("239.1.1.2:1234", 7, "Sport", "", "eng", "");
+                Assert.Equal(new object[] { "Music", "Music", "Film, Classic", "Sport" }, grid.Rows.Cast<DataGridViewRow>().Where(row => !row.IsNewRow).Select(row => row.Cells["Name"].Value));
             }
         }
 
