@@ -40,8 +40,7 @@ namespace DirectShowLib
 
         public int EnumFilters(out IEnumFilters ppEnum)
         {
-            lock (filters)
-                ppEnum = new FilterEnumerator(filters.ToArray());
+            ppEnum = new FilterEnumerator(Filters());
             return 0;
         }
 
