@@ -12,7 +12,7 @@ namespace MulticastTV
         /// <summary>
         /// Rows are taken in channel order. A row with the same nonzero number as the one before it
         /// is appended to the current CHANNEL line as another "audio+ip" entry. Channel 0 rows are
-        /// always appended this way.
+        /// always appended this way, except the first row, which always starts a CHANNEL line.
         /// </summary>
         public static void Start(string file)
         {
@@ -32,7 +32,7 @@ namespace MulticastTV
                 string group = dr[3].ToString();
                 string locked = "LOCKED=0";
 
-                if ((prevChan != chan)&&(chan!=0))
+                if (((prevChan != chan)&&(chan!=0)) || (sb.Length == 0))
                 {
                     sb.Append("\r\nCHANNEL=" + chan.ToString() + ";NAME=" + name + ";" + locked + ";GROUP=" + group + ";AUDIO=" + firstaudio + "+" + ip);
                 }

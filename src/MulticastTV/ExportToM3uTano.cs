@@ -22,7 +22,7 @@ namespace MulticastTV
             while (true)
             {
                 // Every pass recreates the file, so only the last pass's output remains.
-                StreamWriter s = File.CreateText(file);
+                using StreamWriter s = File.CreateText(file);
                 s.WriteLine("#EXTM3U");
                 s.WriteLine("#EXTNAME:" + datasetname);
                 s.WriteLine();
@@ -103,8 +103,7 @@ namespace MulticastTV
                     string rstr = "";
                     foreach (string s in strarr)
                     {
-                        string firstLetter = s.Substring(0, 1);
-                        string restWord = firstLetter.ToUpper() + s.Remove(0, 1) + ",";
+                        string restWord = FirstToUpper(s, false) + ",";
                         rstr += restWord;
                     }
                     // Removes the comma added after the last part.

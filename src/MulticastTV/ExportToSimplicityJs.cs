@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Web;
 using System.Windows.Forms;
 
 namespace MulticastTV
@@ -33,18 +34,19 @@ namespace MulticastTV
             {
                 // Ip is "address:port". Without a colon, the port is written empty.
                 string[] ipport = dr[0].ToString().Split(":".ToCharArray());
-                string ip = ipport[0];
+                string ip = HttpUtility.JavaScriptStringEncode(ipport[0]);
                 string port = "";
                 if (ipport.Length > 1)
                 {
-                    port = ipport[1];
+                    port = HttpUtility.JavaScriptStringEncode(ipport[1]);
                 }
                 int chan = (int)dr[1];
                 // Only the first comma-separated value of name, audio, group and locked is kept.
-                string name = dr[2].ToString().Split(",".ToCharArray())[0];
-                string firstaudio = dr[4].ToString().Split(",".ToCharArray())[0];
-                string group = dr[3].ToString().Split(",".ToCharArray())[0];
-                string locked = dr[5].ToString().Split(",".ToCharArray())[0];
+                // Each value is escaped for the JavaScript string that it is written into.
+                string name = HttpUtility.JavaScriptStringEncode(dr[2].ToString().Split(",".ToCharArray())[0]);
+                string firstaudio = HttpUtility.JavaScriptStringEncode(dr[4].ToString().Split(",".ToCharArray())[0]);
+                string group = HttpUtility.JavaScriptStringEncode(dr[3].ToString().Split(",".ToCharArray())[0]);
+                string locked = HttpUtility.JavaScriptStringEncode(dr[5].ToString().Split(",".ToCharArray())[0]);
 
                 if (id > 0) s.Write(",");
                 s.Write("[" + id.ToString() + ",\"" + name + "\",\""+chan.ToString()+"\",\"" + ip + "\",\"" + port + "\",\""+group+"\",\""+firstaudio+"\",\""+locked+"\",\"false\"]");

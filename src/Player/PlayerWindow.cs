@@ -183,7 +183,7 @@ namespace Player
             }
             catch
             {
-                Invoke(new delegateNoPrm(cleanGraph));
+                cleanGraph();
             }
         }
 
@@ -329,9 +329,9 @@ namespace Player
         {
             if (pictAry != 0)
             {
-                // 720x576 at 16:9 gives 720*1000*16/9/1000 = 1280, so the client area becomes
-                // 1280x576.
-                ClientSize = new System.Drawing.Size(pictWidth * 1000 * (int)pictArx / (int)pictAry / 1000, pictHeight);
+                // Types 1 and 2 give the display aspect, so 720x576 at 16:9 gives 576*1000*16/9/1000
+                // = 1024. Other types give the sample aspect, which scales the picture width.
+                ClientSize = new System.Drawing.Size(((decType == 0x0001) || (decType == 0x0002) ? pictHeight : pictWidth) * 1000 * (int)pictArx / (int)pictAry / 1000, pictHeight);
             }
 
             int iSrcHeight, iSrcWidth;
@@ -384,7 +384,8 @@ namespace Player
 
         /// <summary>
         /// Uses the same lock as eventHandler and nulls each field, so a repeated call does
-        /// nothing.
+        /// nothing. m_IUdpMulticast is m_UdpSource, and m_mediaCtrl, m_videoWindow and m_mediaEvent
+        /// are m_FilterGraph, cast to other interfaces, so only the object itself is released.
         /// </summary>
         private void cleanGraph()
         {
@@ -392,12 +393,10 @@ namespace Player
             {
                 if (m_mediaCtrl != null)
                 {
-                    Marshal.ReleaseComObject(m_mediaCtrl);
                     m_mediaCtrl = null;
                 }
                 if (m_IUdpMulticast != null)
                 {
-                    Marshal.ReleaseComObject(m_IUdpMulticast);
                     m_IUdpMulticast = null;
                 }
                 if (m_UdpSource != null)
@@ -407,7 +406,6 @@ namespace Player
                 }
                 if (m_videoWindow != null)
                 {
-                    Marshal.ReleaseComObject(m_videoWindow);
                     m_videoWindow = null;
                 }
                 if (m_vmr9 != null)
@@ -423,7 +421,6 @@ namespace Player
                 }
                 if (m_mediaEvent != null)
                 {
-                    Marshal.ReleaseComObject(m_mediaEvent);
                     m_mediaEvent = null;
                 }
             }

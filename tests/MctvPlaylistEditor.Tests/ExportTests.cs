@@ -79,30 +79,30 @@ namespace MctvPlaylistEditor.Tests
         public void TanoNamesThePlaylistAndCapitalisesNamesAndGroups()
         {
             DataTable menu = WindowTests.EmptyMenu();
-            menu.Rows.Add("239.0.0.3:1234", 2, "sport", "sport,hd", "eng,ger", "1");
+            menu.Rows.Add("239.0.0.3:1234", 2, "sport", "sport,,hd", "eng,ger", "1");
             menu.Rows.Add("239.0.0.1:1234", 1, "news", "news", "eng", "0");
             new ExportToM3uTano().Start(file, "My list");
             Assert.Equal(new[] { "#EXTM3U", "#EXTNAME:My list", "", "#EXTINF:1,News", "#EXTTV:News;eng;0", "udp://@239.0.0.1:1234", "",
-                "#EXTINF:2,Sport", "#EXTTV:Sport,Hd;eng;1", "udp://@239.0.0.3:1234", "" }, File.ReadAllLines(file));
+                "#EXTINF:2,Sport", "#EXTTV:Sport,,Hd;eng;1", "udp://@239.0.0.3:1234", "" }, File.ReadAllLines(file));
         }
 
         [Fact]
         public void JavaScriptWritesTheSimplicityOrTheRecordingServerPlaylist()
         {
-            TwoChannels();
+            TwoChannels().Rows[0]["Name"] = "say \"hi\" \\o/";
             ExportToSimplicityJs.Start(file, false);
-            Assert.Equal("la=[[0,\"news\",\"1\",\"239.0.0.1\",\"1234\",\"news\",\"eng\",\"0\",\"false\"],[1,\"news\",\"2\",\"239.0.0.2\",\"1234\",\"news\",\"ger\",\"0\",\"false\"],"
+            Assert.Equal("la=[[0,\"say \\\"hi\\\" \\\\o/\",\"1\",\"239.0.0.1\",\"1234\",\"news\",\"eng\",\"0\",\"false\"],[1,\"news\",\"2\",\"239.0.0.2\",\"1234\",\"news\",\"ger\",\"0\",\"false\"],"
                 + "[2,\"sport\",\"3\",\"239.0.0.3\",\"1234\",\"sport\",\"eng\",\"1\",\"false\"]];", File.ReadAllText(file));
             ExportToSimplicityJs.Start(file, true);
-            Assert.StartsWith("MctvRecSrvPlaylist=[[0,\"news\",\"1\",", File.ReadAllText(file));
+            Assert.StartsWith("MctvRecSrvPlaylist=[[0,\"say ", File.ReadAllText(file));
         }
 
         [Fact]
         public void AtvlistJoinsTheStreamsOfOneNumber()
         {
-            TwoChannels();
+            TwoChannels().Rows.Add("239.0.0.9:1234", 0, "radio", "radio", "eng", "0");
             ExportToAtvlist.Start(file);
-            Assert.Equal("CHANNEL=1;NAME=news;LOCKED=0;GROUP=news;AUDIO=eng+239.0.0.1:1234,ger+239.0.0.2:1234\r\n"
+            Assert.Equal("CHANNEL=0;NAME=radio;LOCKED=0;GROUP=radio;AUDIO=eng+239.0.0.9:1234\r\nCHANNEL=1;NAME=news;LOCKED=0;GROUP=news;AUDIO=eng+239.0.0.1:1234,ger+239.0.0.2:1234\r\n"
                 + "CHANNEL=2;NAME=sport;LOCKED=0;GROUP=sport,hd;AUDIO=eng+239.0.0.3:1234\r\n", File.ReadAllText(file));
         }
 

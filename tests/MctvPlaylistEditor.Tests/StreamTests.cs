@@ -106,7 +106,7 @@ namespace MctvPlaylistEditor.Tests
         }
 
         [Theory]
-        [InlineData("mpeg2.ts", 1280)]
+        [InlineData("mpeg2.ts", 1024)]
         [InlineData("h264.ts", 1024)]
         public void PlayerTakesThePictureSizeAndClosesCleanly(string file, int width)
         {

@@ -214,9 +214,10 @@ namespace MctvPlaylistEditor.Scanner
                     m_FilterGraph.RemoveFilter(m_UdpSource);
                 }
 
+                // m_IUdpMulticast is m_UdpSource cast to another interface, so only m_UdpSource
+                // is released.
                 if (m_IUdpMulticast != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_IUdpMulticast);
                     m_IUdpMulticast = null;
                 }
 
@@ -260,7 +261,6 @@ namespace MctvPlaylistEditor.Scanner
                 // while it waits.
                 m_mreEventLoop.WaitOne();
 
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(m_mediaEvent);
                 m_mediaEvent = null;
                 m_hEvent = IntPtr.Zero;
 
