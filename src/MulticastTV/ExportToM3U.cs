@@ -26,7 +26,6 @@ namespace MulticastTV
                 string chan_udp = drv[0].ToString();
                 int chan = (int)drv[1];
                 string chan_name = drv[2].ToString();
-                string chan_port = drv[4].ToString().Split(',')[0];
                 // Channel 5 "News" gives "#EXTINF:5,News" here, the number in the duration field;
                 // otherwise the number goes in the title, as "#EXTINF:0,5 - News".
                 if (chan_to_len_field)

@@ -60,9 +60,9 @@ namespace MulticastTV
             int t = 1;
             foreach (DataRowView drv in dw)
             {
-                string chan = drv[0].ToString();
+                string ip = drv[0].ToString();
                 int num = (int)drv[1];
-                string name = (drv[2].ToString());
+                string name = drv[2].ToString();
                 // Only the first of a comma-separated language list is exported, e.g. "eng,ger"
                 // gives "eng".
                 string lang = drv[4].ToString().Split(@",".ToCharArray())[0];
@@ -93,7 +93,7 @@ namespace MulticastTV
                 strw.WriteStartElement("track");
 
                 strw.WriteStartElement("location");
-                strw.WriteString((IpPrefix + chan));
+                strw.WriteString(IpPrefix + ip);
                 strw.WriteEndElement();
 
                 strw.WriteStartElement("title");
@@ -185,28 +185,28 @@ namespace MulticastTV
             }
         }
 
-        private static void createVlcNodesExtension(XmlTextWriter textWritter, List<Node> list)
+        private static void createVlcNodesExtension(XmlTextWriter textWriter, List<Node> list)
         {
             // No extension element is written when no channel has a group.
             if (list.Count > 0)
             {
-                textWritter.WriteStartElement("extension");
-                textWritter.WriteAttributeString("application", "http://www.videolan.org/vlc/playlist/0");
+                textWriter.WriteStartElement("extension");
+                textWriter.WriteAttributeString("application", "http://www.videolan.org/vlc/playlist/0");
 
                 foreach (Node node in list)
                 {
-                    textWritter.WriteStartElement("vlc:node");
-                    textWritter.WriteAttributeString("title", node.Group);
+                    textWriter.WriteStartElement("vlc:node");
+                    textWriter.WriteAttributeString("title", node.Group);
 
                     foreach (string chann in node.Channels)
                     {
-                        textWritter.WriteStartElement("vlc:item");
-                        textWritter.WriteAttributeString("tid", chann);
-                        textWritter.WriteEndElement();
+                        textWriter.WriteStartElement("vlc:item");
+                        textWriter.WriteAttributeString("tid", chann);
+                        textWriter.WriteEndElement();
                     }
-                    textWritter.WriteEndElement();//node
+                    textWriter.WriteEndElement();//node
                 }
-                textWritter.WriteEndElement();//extension
+                textWriter.WriteEndElement();//extension
             }
         }
     }
