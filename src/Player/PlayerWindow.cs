@@ -338,7 +338,6 @@ namespace Player
             int iDestHeight, iDestWidth;
             int iVideoWidth, iVideoHeight;
             int iTargetWidth, iTargetHeight;
-            int iDestX, iDestY;
             
             iDestHeight = ClientRectangle.Height;
             iDestWidth = ClientRectangle.Width;
@@ -391,27 +390,17 @@ namespace Player
         {
             lock (this)
             {
-                if (m_mediaCtrl != null)
-                {
-                    m_mediaCtrl = null;
-                }
-                if (m_IUdpMulticast != null)
-                {
-                    m_IUdpMulticast = null;
-                }
+                m_mediaCtrl = null;
+                m_IUdpMulticast = null;
                 if (m_UdpSource != null)
                 {
                     Marshal.ReleaseComObject(m_UdpSource);
                     m_UdpSource = null;
                 }
-                if (m_videoWindow != null)
-                {
-                    m_videoWindow = null;
-                }
+                m_videoWindow = null;
                 if (m_vmr9 != null)
                 {
                     Marshal.ReleaseComObject(m_vmr9);
-                    m_videoWindow = null;
                     m_vmr9 = null;
                 }
                 if (m_FilterGraph != null)
@@ -419,10 +408,7 @@ namespace Player
                     Marshal.ReleaseComObject(m_FilterGraph);
                     m_FilterGraph = null;
                 }
-                if (m_mediaEvent != null)
-                {
-                    m_mediaEvent = null;
-                }
+                m_mediaEvent = null;
             }
         }
 

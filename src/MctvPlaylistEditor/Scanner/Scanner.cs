@@ -21,7 +21,7 @@ namespace MctvPlaylistEditor.Scanner
 
         IFilterGraph2 m_FilterGraph;
 
-        IPAddress m_NicIp = System.Net.IPAddress.Any;
+        IPAddress m_NicIp = IPAddress.Any;
 
         int m_NicIndex;
 
@@ -138,7 +138,7 @@ namespace MctvPlaylistEditor.Scanner
                     }
                     else
                     {
-                        hr = m_IUdpMulticast.SetNicIp((uint)0);
+                        hr = m_IUdpMulticast.SetNicIp(0);
                     }
 
                     DsError.ThrowExceptionForHR(hr);
@@ -216,14 +216,11 @@ namespace MctvPlaylistEditor.Scanner
 
                 // m_IUdpMulticast is m_UdpSource cast to another interface, so only m_UdpSource
                 // is released.
-                if (m_IUdpMulticast != null)
-                {
-                    m_IUdpMulticast = null;
-                }
+                m_IUdpMulticast = null;
 
                 if (m_UdpSource != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_UdpSource);
+                    Marshal.ReleaseComObject(m_UdpSource);
                     m_UdpSource = null;
                 }
             }
@@ -279,7 +276,7 @@ namespace MctvPlaylistEditor.Scanner
             {
                 // m_mediaEvent is the same graph object cast to another interface, so it is
                 // cleared here as well.
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(m_FilterGraph);
+                Marshal.ReleaseComObject(m_FilterGraph);
                 m_FilterGraph = null;
                 m_mediaEvent = null;
             }
